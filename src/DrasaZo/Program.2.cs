@@ -785,8 +785,8 @@ namespace DrasaZo
             // the executable.
             if (!clsTag.HasPicture)
             {
-                string imgDir = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\ArtWork";
-                string imgFile = imgDir + "\\" + code + ".jpg";
+                string imgDir = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "ArtWork");
+                string imgFile = Path.Combine(imgDir, code + ".jpg");
 
                 if (File.Exists(imgFile))
                 {

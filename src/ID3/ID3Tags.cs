@@ -532,7 +532,7 @@ namespace ID3
 						tagArray = allBytes.ToArray();
 						strWriter.Write(tagArray, 0, tagArray.Length);
 						byte[] dataArray = new byte[16384];
-						mp3.Seek(10 + orgTagSize, SeekOrigin.Begin);
+						mp3.Seek(noTagHdr ? 0 : 10 + orgTagSize, SeekOrigin.Begin);
 						int size;
 						while ((size = mp3.Read(dataArray, 0, 16384)) > 0)
 							strWriter.Write(dataArray, 0, size);
@@ -596,7 +596,7 @@ namespace ID3
 					outString = System.Text.Encoding.ASCII.GetString(data).TrimEnd('\0');
 					break;
 			}
-			return outString.Trim();
+			return outString.Trim().TrimStart('\uFEFF');
 		}
 
 		public byte[] GetUniCodeFrame(string type, string inString)
