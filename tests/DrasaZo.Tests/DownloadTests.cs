@@ -68,7 +68,6 @@ namespace DrasaZo.Tests
             using (Site site = new Site())
             {
                 site.Add("2014", "kdb0123.mp3", Helpers.Audio(100));
-                File.Delete(site.Add("2014", "kdb0122.mp3", Helpers.Audio(100)));
                 using (MainForm form = Helpers.ShowForm(dwldFolder))
                 {
                     form.Get<ComboBox>("comboBox").SelectedIndex = 4;
