@@ -153,6 +153,7 @@ namespace DrasaZo
 
             font.Dispose();
             brush.Dispose();
+            _sf.Dispose();
         }
         //====  combobox Selectchanged  ====
 
@@ -164,8 +165,11 @@ namespace DrasaZo
 
             prev_index = comboBox.SelectedIndex;
 
+            // A running download keeps its rows, which its completion handler still works on.
+            if (!srch_enable) return;
             checkedListBox.Items.Clear();
             numTextBox.Text = "";
+            dwld_enable = false;
         }
 
         //====  combobox Dropdown  ====
@@ -182,8 +186,8 @@ namespace DrasaZo
             // in_execution blocks re-entry while Application.DoEvents below lets further clicks
             // through.
             if (in_execution) return;
-            in_execution = true;
             if (!srch_enable) return;
+            in_execution = true;
 
             if (comboBox.Text == "")
             {
@@ -203,6 +207,7 @@ namespace DrasaZo
             string code = nameTable.GetCode_byTitle(comboBox.Text);
 
             checkedListBox.Items.Clear();
+            dwld_enable = false;
             urlList.Clear();
             dayList.Clear();
             ttlList.Clear();
@@ -441,6 +446,7 @@ namespace DrasaZo
             if (!dwld_enable) return;
             dwld_enable = false;
             scrl_enable = false;
+            srch_enable = false;
 
             // The temporary folder is wiped and recreated on each run, so leftovers from an
             // earlier or cancelled download are discarded.
@@ -510,7 +516,8 @@ namespace DrasaZo
 
         private void checkedListBox_ItemCheck(object sender, ItemCheckEventArgs e)
         {
-            dwld_enable = true;
+            // While a download runs, ticking a row leaves the button off until the run ends.
+            if (!stop_enable) dwld_enable = true;
         }
 
         //====  Download Operation  ====
@@ -541,10 +548,14 @@ namespace DrasaZo
             }
 
             // If no slot is set, dl_idx keeps its old value, which is 9 before the first run, and
-            // the empty check stops here.
+            // the empty check ends the run here.
             if (dl_urlList[dl_idx] == "") 
             { 
+                stop_enable = false;
+
+                srch_enable = true;
                 scrl_enable = true;
+                dwld_enable = true;
                 
                 return;
             }
@@ -673,7 +684,7 @@ namespace DrasaZo
                 Cursor.Current = Cursors.Default;
 
                 dwld_enable = false;
-                checkedListBox.SetSelected(0, false);
+                checkedListBox.SetSelected(dl_idx, false);
                 MessageBox.Show("ダウンロードが完了しました。", Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                 return;
@@ -697,7 +708,8 @@ namespace DrasaZo
                 }
             }
 
-            Uri webUri = new Uri(dl_urlList[dl_idx]);
+            // A row ticked during the run has no slot; with none left downLoad() ends the run.
+            Uri webUri = (dl_urlList[dl_idx] != "") ? new Uri(dl_urlList[dl_idx]) : null;
             
             downLoad();
         }
@@ -817,6 +829,9 @@ namespace DrasaZo
 
         private void MainForm_HelpButtonClicked(object sender, CancelEventArgs e)
         {
+            // Cancelled so the form leaves help mode once the file is opened.
+            e.Cancel = true;
+
             try
             {
                 System.Diagnostics.Process.Start(Application.StartupPath + "\\" + Application.ProductName + ".pdf");

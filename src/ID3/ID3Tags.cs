@@ -471,10 +471,10 @@ namespace ID3
 					byte[] tmp = System.Text.Encoding.ASCII.GetBytes("APIC");
 					main.AddRange(tmp);
 					if (tagVer == "v2.4")
-						tmp = GetSyncSafeBytes(mem.Length + 14);
+						tmp = GetSyncSafeBytes(mem.Length + ((pictType == "JPG") ? 14 : 13));
 					else
 					{
-						tmp = BitConverter.GetBytes(mem.Length + 14);
+						tmp = BitConverter.GetBytes(mem.Length + ((pictType == "JPG") ? 14 : 13));
 						Array.Reverse(tmp);
 					}
 					main.AddRange(tmp);
@@ -493,7 +493,7 @@ namespace ID3
 			}
 			else if (hasPict)
 			{
-				if (!setPict)
+				if (!setPict && pictFrame == null)
 					pictFrame = rawFrames[(tagVer == "v2.2") ? "PIC" : "APIC"];
 				rawFrames.Remove((tagVer == "v2.2") ? "PIC" : "APIC");
 			}
@@ -555,6 +555,8 @@ namespace ID3
 				temp.MoveTo(mp3File);
 				temp.CreationTime = cTime;
 				temp = null;
+				orgTagSize = newTagSize;
+				noTagHdr = false;
 				return true;
 			}
 			catch (Exception ex)
@@ -584,7 +586,7 @@ namespace ID3
 			switch (encode)
 			{
 				case 1:
-					outString = System.Text.Encoding.Unicode.GetString(data).TrimEnd('\0');
+					outString = ((data.Length > 1 && data[0] == 0xFE) ? System.Text.Encoding.BigEndianUnicode : System.Text.Encoding.Unicode).GetString(data).TrimEnd('\0');
 					break;
 				case 2:
 					outString = System.Text.Encoding.BigEndianUnicode.GetString(data).TrimEnd('\0');
@@ -593,7 +595,7 @@ namespace ID3
 					outString = System.Text.Encoding.UTF8.GetString(data).TrimEnd('\0');
 					break;
 				default:
-					outString = System.Text.Encoding.ASCII.GetString(data).TrimEnd('\0');
+					outString = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(data).TrimEnd('\0');
 					break;
 			}
 			return outString.Trim().TrimStart('\uFEFF');
@@ -721,7 +723,7 @@ namespace ID3
 							break;
 						}
 					}
-					work = new byte[size - start];
+					work = new byte[size + 10 - start];
 					Buffer.BlockCopy(rawFrames["APIC"], start, work, 0, work.Length);
 				}
 				else
@@ -736,7 +738,7 @@ namespace ID3
 							break;
 						}
 					}
-					work = new byte[size - start];
+					work = new byte[size + 10 - start];
 					Buffer.BlockCopy(rawFrames["APIC"], start, work, 0, work.Length);
 				}
 				memStrm = new MemoryStream(work);

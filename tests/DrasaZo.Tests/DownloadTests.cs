@@ -33,7 +33,7 @@ namespace DrasaZo.Tests
                 {
                     form.Get<ComboBox>("comboBox").SelectedIndex = 4;
                     form.Get<Button>("srchButton").PerformClick();
-                    Assert.Equal(Title, Helpers.CloseNextDialog(form, form.Get<Button>("dwldButton").PerformClick));
+                    Assert.Equal(Title, Helpers.CloseNextDialog(form.Get<Button>("dwldButton").PerformClick));
                     Assert.Empty(form.Get<CheckedListBox>("checkedListBox").CheckedItems);
                 }
             }
@@ -73,11 +73,70 @@ namespace DrasaZo.Tests
                     form.Get<ComboBox>("comboBox").SelectedIndex = 4;
                     form.Get<Button>("srchButton").PerformClick();
                     File.Delete(Path.Combine(site.Folder, "progdata", "kdb", "2014", "kdb0123.mp3"));
-                    Assert.Contains("404", Helpers.CloseNextDialog(form, form.Get<Button>("dwldButton").PerformClick));
+                    Assert.Contains("404", Helpers.CloseNextDialog(form.Get<Button>("dwldButton").PerformClick));
                     Assert.Empty(form.Get<CheckedListBox>("checkedListBox").CheckedItems);
                 }
             }
             Assert.Empty(Directory.GetFiles(dwldFolder));
+        }
+
+        [Fact]
+        public void TicksAndSearchesDuringADownloadLeaveItsRunAlone()
+        {
+            string dwldFolder = Helpers.NewFolder();
+            using (Site site = new Site())
+            {
+                for (int i = 1; i <= 3; i++) site.Add("2014", "kdb000" + i + ".mp3", Helpers.Audio(100 + i));
+                using (MainForm form = Helpers.ShowForm(dwldFolder))
+                {
+                    ComboBox comboBox = form.Get<ComboBox>("comboBox");
+                    CheckedListBox list = form.Get<CheckedListBox>("checkedListBox");
+                    Button dwldButton = form.Get<Button>("dwldButton");
+                    comboBox.SelectedIndex = 4;
+                    form.Get<Button>("srchButton").PerformClick();
+                    list.SetItemChecked(7, false);
+
+                    dwldButton.PerformClick();
+                    list.SetItemChecked(7, true);
+                    dwldButton.PerformClick();
+                    comboBox.SelectedIndex = 5;
+                    form.Get<Button>("srchButton").PerformClick();
+                    for (DateTime until = DateTime.Now.AddSeconds(30); Directory.GetFiles(dwldFolder).Length < 2 && DateTime.Now < until; )
+                        Application.DoEvents();
+                    Assert.Equal(new[] { 7 }, list.CheckedIndices.Cast<int>());
+
+                    // The row ticked during the run is left to the next download.
+                    Assert.Equal(Title, Helpers.CloseNextDialog(dwldButton.PerformClick));
+                    form.Get<Button>("srchButton").PerformClick();
+                    Assert.Empty(list.Items);
+                }
+            }
+            Assert.Equal(3, Directory.GetFiles(dwldFolder).Length);
+        }
+
+        [Fact]
+        public void DownloadDoesNothingOnceTheListIsCleared()
+        {
+            using (Site site = new Site())
+            {
+                site.Add("2014", "kdb0001.mp3", Helpers.Audio(100));
+                using (MainForm form = Helpers.ShowForm(Helpers.NewFolder()))
+                {
+                    ComboBox comboBox = form.Get<ComboBox>("comboBox");
+                    Button srchButton = form.Get<Button>("srchButton"), dwldButton = form.Get<Button>("dwldButton");
+                    comboBox.SelectedIndex = 4;
+                    srchButton.PerformClick();
+                    comboBox.SelectedIndex = 5;
+                    dwldButton.PerformClick();
+
+                    comboBox.SelectedIndex = 4;
+                    srchButton.PerformClick();
+                    Directory.Delete(Path.Combine(site.Folder, "progdata"), true);
+                    srchButton.PerformClick();
+                    dwldButton.PerformClick();
+                    Assert.Empty(form.Get<CheckedListBox>("checkedListBox").Items);
+                }
+            }
         }
 
         [Fact]
@@ -92,7 +151,7 @@ namespace DrasaZo.Tests
                     form.Get<ComboBox>("comboBox").SelectedIndex = 4;
                     form.Get<Button>("srchButton").PerformClick();
 
-                    Assert.Equal(Title, Helpers.CloseNextDialog(form, () =>
+                    Assert.Equal(Title, Helpers.CloseNextDialog(() =>
                     {
                         form.Get<Button>("dwldButton").PerformClick();
                         form.Get<Button>("stopButton").PerformClick();

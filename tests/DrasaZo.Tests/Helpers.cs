@@ -66,9 +66,31 @@ namespace DrasaZo.Tests
         {
             Properties.Settings.Default.DWLDFolder = dwldFolder;
             MainForm form = new MainForm();
+            CloseDialogs();
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        [ThreadStatic] static Timer closer;
+        static string caption;
+        static bool waiting;
+
+        // Closes each dialog opened on this thread, keeping the caption of the one CloseNextDialog
+        // waits for; one left by a failed test's download is closed too, so no later test hangs.
+        static void CloseDialogs()
+        {
+            if (closer != null) return;
+            closer = new Timer { Interval = 50 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToList())
+                {
+                    if (waiting) caption = dialog.Text;
+                    dialog.Close();
+                }
+            };
+            closer.Start();
         }
 
         public static T Get<T>(this Form form, string name) where T : Control
@@ -76,25 +98,17 @@ namespace DrasaZo.Tests
             return (T)form.Controls[name];
         }
 
-        // Does the step, then runs the message loop until the form opens a dialog; closes it and
+        // Does the step, then runs the message loop until a dialog opens; closes it and
         // returns its caption.
-        public static string CloseNextDialog(Form form, Action step)
+        public static string CloseNextDialog(Action step)
         {
-            string caption = null;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
-                {
-                    caption = dialog.Text;
-                    dialog.Close();
-                }
-            };
-            timer.Start();
+            CloseDialogs();
+            caption = null;
+            waiting = true;
             step();
             for (DateTime until = DateTime.Now.AddSeconds(30); caption == null && DateTime.Now < until; System.Threading.Thread.Sleep(10))
                 Application.DoEvents();
-            timer.Dispose();
+            waiting = false;
             return caption;
         }
     }

@@ -23,9 +23,21 @@ namespace DrasaZo.Tests
             tag.IdString = "http://www.beltarix.jp/progdata/kdb/2014/kdb0001.mp3";
             tag.YearCode = "2014";
             tag.Podcast = true;
-            tag.PictImage = new Bitmap(8, 8);
+            Bitmap red = new Bitmap(16, 16);
+            using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+            tag.PictImage = red;
+            tag.PictType = "JPG";
             tag.SetPicture = true;
             Assert.True(tag.WriteTag());
+            long length = new FileInfo(file).Length;
+
+            // Written again, by this instance or by one that read the tag and its picture, the
+            // tag replaces the one before.
+            Assert.True(tag.WriteTag());
+            ID3Tags again = new ID3Tags(file);
+            Assert.True(again.WriteTag());
+            Assert.True(again.WriteTag());
+            Assert.Equal(length, new FileInfo(file).Length);
 
             ID3Tags read = new ID3Tags(file);
             Assert.Equal(version, read.TagVersion);
@@ -34,10 +46,21 @@ namespace DrasaZo.Tests
             Assert.Equal("2014", read.YearCode);
             Assert.True(read.Podcast);
             Assert.True(read.HasPicture);
-            Assert.Equal(8, read.PictImage.Width);
+            Color corner = ((Bitmap)read.PictImage).GetPixel(15, 15);
+            Assert.True(corner.R > 200 && corner.G < 60, corner.ToString());
 
             byte[] bytes = File.ReadAllBytes(file);
             Assert.Equal(audio, bytes.Skip(bytes.Length - audio.Length));
+        }
+
+        [Fact]
+        public void TextFrameInLatin1KeepsItsAccentedLetters()
+        {
+            string file = Path.Combine(Helpers.NewFolder(), "kdb_2014_kdb0001.mp3");
+            byte[] tag = { 0x49, 0x44, 0x33, 3, 0, 0, 0, 0, 0, 25, 0x54, 0x49, 0x54, 0x32, 0, 0, 0, 5, 0, 0, 0, 0x43, 0x61, 0x66, 0xE9 };
+            File.WriteAllBytes(file, tag.Concat(new byte[10]).Concat(Helpers.Audio(100)).ToArray());
+
+            Assert.Equal("Café", new ID3Tags(file).TitleName);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace DrasaZo.Tests
             Properties.Settings.Default.DWLDFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             MainForm form = new MainForm();
 
-            Assert.NotNull(Helpers.CloseNextDialog(form, form.Show));
+            Assert.NotNull(Helpers.CloseNextDialog(form.Show));
             Assert.True(form.IsDisposed);
         }
     }
