@@ -408,13 +408,13 @@ namespace ID3
 				noTagHdr = true;
 			}
 
-			Action setTextFrame = delegate(string type22, string type23, string type24, string inString)
+			Action<string, string, string, string> setTextFrame = delegate(string type22, string type23, string type24, string inString)
 			{
 				string type = (tagVer == "v2.2") ? type22 : (tagVer == "v2.3") ? type23 : type24;
 				rawFrames[type] = GetUniCodeFrame(type, inString);
 			};
 
-			Action setAsciiFrame = delegate(string type22, string type23, string type24, string inString)
+			Action<string, string, string, string> setAsciiFrame = delegate(string type22, string type23, string type24, string inString)
 			{
 				string type = (tagVer == "v2.2") ? type22 : (tagVer == "v2.3") ? type23 : type24;
 				rawFrames[type] = GetAsciiFrame(type, inString);
@@ -762,7 +762,5 @@ namespace ID3
 						(byte)(i % 128) };
 			return b;
 		}
-
-		delegate void Action(string t1, string t2, string t3, string t4);
 	}
 }
