@@ -69,12 +69,11 @@ namespace ID3
 			fileName = Path.GetFileName(mp3File);
 
 			FileStream mp3 = new FileStream(mp3File, FileMode.Open, FileAccess.Read, FileShare.Read);
-			MemoryStream stream = new MemoryStream();
-			byte[] gcArray = new byte[10];
+			byte[] headArray = new byte[10];
 
-			mp3.Read(gcArray, 0, 10);
+			mp3.Read(headArray, 0, 10);
 			byte[] h5Array = new byte[5];
-			Buffer.BlockCopy(gcArray, 0, h5Array, 0, 5);
+			Buffer.BlockCopy(headArray, 0, h5Array, 0, 5);
 			switch (BitConverter.ToString(h5Array))
 			{
 				case "49-44-33-02-00":
@@ -95,12 +94,12 @@ namespace ID3
 					return;
 			}
 			byte[] t4Array = new byte[4];
-			Buffer.BlockCopy(gcArray, 6, t4Array, 0, 4);
+			Buffer.BlockCopy(headArray, 6, t4Array, 0, 4);
 			orgTagSize = GetSyncSafeInt(t4Array);
 			t4Array = new byte[orgTagSize];
 			mp3.Read(t4Array, 0, t4Array.Length);
 			mp3.Dispose();
-			stream = new MemoryStream(t4Array);
+			MemoryStream stream = new MemoryStream(t4Array);
 
 			int size = 0;
 			if (tagVer == "v2.2")
@@ -136,26 +135,26 @@ namespace ID3
 					}
 				}
 				stream.Dispose();
-				Converter<string, string> print2 = delegate(string type)
+				Converter<string, string> getText22 = delegate(string type)
 				{
 					return strFrames.ContainsKey(type) ? strFrames[type] : "" ; };
 
-				titleName = print2("TT2");
-				artstName = print2("TP1");
-				albumName = print2("TAL");
-				albumAtst = print2("TP2");
-				composer = print2("TCM");
-				genreName = print2("TCO");
-				titleSort = print2("TST");
-				artstSort = print2("TSP");
-				albumSort = print2("TSA");
-				idString = print2("TID");
-				urlString = print2("WFD");
-				dateTime = print2("TDR");
-				yearCode = print2("TYE");
-				compilate = rawFrames.ContainsKey("TCP") ? true : false;
-				podcast = rawFrames.ContainsKey("PCS") ? true : false;
-				hasPict = rawFrames.ContainsKey("PIC") ? true : false;
+				titleName = getText22("TT2");
+				artstName = getText22("TP1");
+				albumName = getText22("TAL");
+				albumAtst = getText22("TP2");
+				composer = getText22("TCM");
+				genreName = getText22("TCO");
+				titleSort = getText22("TST");
+				artstSort = getText22("TSP");
+				albumSort = getText22("TSA");
+				idString = getText22("TID");
+				urlString = getText22("WFD");
+				dateTime = getText22("TDR");
+				yearCode = getText22("TYE");
+				compilate = rawFrames.ContainsKey("TCP");
+				podcast = rawFrames.ContainsKey("PCS");
+				hasPict = rawFrames.ContainsKey("PIC");
 				return;
 			}
 			while (stream.Position + minFrmSize < orgTagSize)
@@ -194,27 +193,27 @@ namespace ID3
 				}
 			}
 			stream.Dispose();
-			Converter<string, string> print = delegate(string type)
+			Converter<string, string> getText = delegate(string type)
 			{
 				return strFrames.ContainsKey(type) ? strFrames[type] : ""; };
 
-			titleName = print("TIT2");
-			artstName = print("TPE1");
-			albumName = print("TALB");
-			albumAtst = print("TPE2");
-			composer = print("TCOM");
-			genreName = print("TCON");
-			titleSort = print("TSOT");
-			artstSort = print("TSOP");
-			albumSort = print("TSOA");
-			idString = print("TGID");
-			urlString = print("WFED");
-			dateTime = print("TDRL");
-			yearCode = print((tagVer == "v2.3") ? "TYER" : "TDRC");
+			titleName = getText("TIT2");
+			artstName = getText("TPE1");
+			albumName = getText("TALB");
+			albumAtst = getText("TPE2");
+			composer = getText("TCOM");
+			genreName = getText("TCON");
+			titleSort = getText("TSOT");
+			artstSort = getText("TSOP");
+			albumSort = getText("TSOA");
+			idString = getText("TGID");
+			urlString = getText("WFED");
+			dateTime = getText("TDRL");
+			yearCode = getText((tagVer == "v2.3") ? "TYER" : "TDRC");
 			if (yearCode.Length > 4) yearCode = yearCode.Remove(4);
-			compilate = rawFrames.ContainsKey("TCMP") ? true : false;
-			podcast = rawFrames.ContainsKey("PCST") ? true : false;
-			hasPict = rawFrames.ContainsKey("APIC") ? true : false;
+			compilate = rawFrames.ContainsKey("TCMP");
+			podcast = rawFrames.ContainsKey("PCST");
+			hasPict = rawFrames.ContainsKey("APIC");
 			return;
 		}
 
@@ -528,13 +527,12 @@ namespace ID3
 				{
 					try
 					{
-						tagArray = new byte[allBytes.Count];
 						tagArray = allBytes.ToArray();
 						strWriter.Write(tagArray, 0, tagArray.Length);
 						byte[] dataArray = new byte[16384];
 						mp3.Seek(noTagHdr ? 0 : 10 + orgTagSize, SeekOrigin.Begin);
 						int size;
-						while ((size = mp3.Read(dataArray, 0, 16384)) > 0)
+						while ((size = mp3.Read(dataArray, 0, dataArray.Length)) > 0)
 							strWriter.Write(dataArray, 0, size);
 					}
 					catch (Exception ex)
@@ -549,12 +547,10 @@ namespace ID3
 				FileInfo old = new FileInfo(mp3File);
 				DateTime cTime = old.CreationTime;
 				old.Delete();
-				old = null;
 
 				FileInfo temp = new FileInfo(dircName + "\\" + fileName + ".tmp");
 				temp.MoveTo(mp3File);
 				temp.CreationTime = cTime;
-				temp = null;
 				orgTagSize = newTagSize;
 				noTagHdr = false;
 				return true;
@@ -610,20 +606,19 @@ namespace ID3
 			{
 				byte[] main = System.Text.Encoding.ASCII.GetBytes(type);
 				frame.AddRange(main);
-				byte[] size = System.Text.Encoding.Unicode.GetBytes(inString);
-				main = BitConverter.GetBytes(size.Length + 5);
+				byte[] data2 = System.Text.Encoding.Unicode.GetBytes(inString);
+				main = BitConverter.GetBytes(data2.Length + 5);
 				byte[] head = { main[2], main[1], main[0] };
 				frame.AddRange(head);
 				main = new byte[3] { 0x01, 0xFF, 0xFE };
 				frame.AddRange(main);
-				data = size;
+				data = data2;
 			}
 			else if (tagVer == "v2.3")
 			{
 				byte[] head = System.Text.Encoding.ASCII.GetBytes(type);
 				frame.AddRange(head);
 				byte[] data2 = System.Text.Encoding.Unicode.GetBytes(inString);
-				head = new byte[4];
 				head = BitConverter.GetBytes(data2.Length + 5);
 				Array.Reverse(head);
 				frame.AddRange(head);
@@ -636,7 +631,6 @@ namespace ID3
 				byte[] head = System.Text.Encoding.ASCII.GetBytes(type);
 				frame.AddRange(head);
 				byte[] data2 = System.Text.Encoding.UTF8.GetBytes(inString);
-				head = new byte[4];
 				head = GetSyncSafeBytes(data2.Length + 3);
 				frame.AddRange(head);
 				head = new byte[3] { 0x00, 0x00, 0x03 };
@@ -659,13 +653,13 @@ namespace ID3
 			{
 				byte[] main = System.Text.Encoding.ASCII.GetBytes(type);
 				frame.AddRange(main);
-				byte[] size = System.Text.Encoding.ASCII.GetBytes(inString);
-				main = BitConverter.GetBytes(size.Length + 2);
+				byte[] data2 = System.Text.Encoding.ASCII.GetBytes(inString);
+				main = BitConverter.GetBytes(data2.Length + 2);
 				byte[] head = { main[2], main[1], main[0] };
 				frame.AddRange(head);
 				main = new byte[1] { 0x00 };
 				frame.AddRange(main);
-				data = size;
+				data = data2;
 			}
 			else
 			{
@@ -694,7 +688,7 @@ namespace ID3
 		{
 			byte[] work;
 			int start = 0;
-			MemoryStream memStrm = new MemoryStream();
+			MemoryStream memStrm;
 
 			if (tagVer == "v2.2")
 			{
@@ -714,7 +708,6 @@ namespace ID3
 
 				if ((pictType == "jpeg") || (pictType == "jpg\0"))
 				{
-					work = new byte[2];
 					for (int i = 20; i < size; i++)
 					{
 						if ((frameArray[i] == 0xFF) && (frameArray[i + 1] == 0xD8))
@@ -728,7 +721,6 @@ namespace ID3
 				}
 				else
 				{
-					work = new byte[8];
 					for (int i = 20; i < size; i++)
 					{
 						if ((frameArray[i] == 0x89) && (frameArray[i + 1] == 0x50) && (frameArray[i + 2] == 0x4E) && (frameArray[i + 3] == 0x47)
