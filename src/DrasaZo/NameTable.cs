@@ -9,9 +9,7 @@ namespace DrasaZo
         //プログラムコードと題名の辞書
         List<string> codeName   = new List<string>();
         List<string> titleName = new List<string>();
-        List<string> phoneTic = new List<string>();
-        List<string> idString = new List<string>();
-        List<string> urlString = new List<string>();
+        List<string> phonetic = new List<string>();
 
         public NameTable()
         {
@@ -21,7 +19,7 @@ namespace DrasaZo
             {
                 codeName.Add(code);   
                 titleName.Add(title);
-                phoneTic.Add(phone);
+                phonetic.Add(phone);
             };
 
             add("sps", "スノーさんのフォトスクランブル", "");
@@ -46,13 +44,13 @@ namespace DrasaZo
         public String GetCode_byTitle(String title)
         {
             int i = 0;
-            bool b = false;
+            bool found = false;
             // The counter runs until the first match, so i - 1 is its index; an empty or unmatched
-            // list leaves b false and "" is returned.
+            // list leaves found false and "" is returned.
             titleName.Find(s => { ++i;
-                if (s == title) b = true;
-                return b; });
-            if(b != true) return "";
+                if (s == title) found = true;
+                return found; });
+            if (!found) return "";
 
             return codeName[i - 1];
         }
@@ -66,7 +64,7 @@ namespace DrasaZo
             return s;
         }
 
-        public String GetFileNmae_byURL(string url)
+        public String GetFileName_byURL(string url)
         {
             // Drops everything up to the first "/" and joins the rest with "_", so a path like
             // "a/b/c.mp3" becomes "b_c.mp3".
@@ -75,26 +73,26 @@ namespace DrasaZo
         public String GetTitle_byCode(String code, String nmbr)
         {
             int i = 0;
-            bool b = false;
+            bool found = false;
             codeName.Find(s => {
                 ++i;
-                if (s == code)  b = true;
-                return b; 
+                if (s == code)  found = true;
+                return found; 
             });
-            if (b != true) return "";
+            if (!found) return "";
 
             return titleName[i - 1] + "　Vol." + nmbr + ".mp3";
         }
         public String GetPhonetic_byCode(String code)
         {
             int i = 0;
-            bool b = false;
+            bool found = false;
             codeName.Find(s => { ++i;
-                if (s == code) b = true;
-                return b; });
-            if (b != true) return "";
+                if (s == code) found = true;
+                return found; });
+            if (!found) return "";
 
-            return phoneTic[i - 1];
+            return phonetic[i - 1];
         }
         public String GetHead_byCode(String code)
         {
@@ -103,7 +101,7 @@ namespace DrasaZo
         public String GetID_byCode(String code, String year , String fName)
         {
 
-            String s = System.IO.Path.GetFileName(System.IO.Path.GetFileName(fName));
+            String s = System.IO.Path.GetFileName(fName);
             
             // Only the text after the first "." in the file name is appended after the code.
             return "http://www.beltarix.jp/progdata/" + code + "/" + year + "/" + code + s.Substring(s.IndexOf(".")+1);

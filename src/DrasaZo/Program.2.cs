@@ -478,7 +478,7 @@ namespace DrasaZo
                         if (checkedListBox.Items[idx].ToString() == ttlList[j])
                         {
                             dl_urlList.Add(head + urlList[j]);
-                            dl_fnmList.Add(tempDir + nameTable.GetFileNmae_byURL(urlList[j]));
+                            dl_fnmList.Add(tempDir + nameTable.GetFileName_byURL(urlList[j]));
                             dl_dayList.Add(dayList[j]);
 
                             n++;
