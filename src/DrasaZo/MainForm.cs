@@ -340,8 +340,8 @@ namespace DrasaZo
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.Button dwldButton;
         /// <summary>
-        /// CheckOnClick makes one click toggle a row; every toggle re-enables the download button
-        /// through ItemCheck.
+        /// CheckOnClick makes one click toggle a row; a toggle re-enables the download button
+        /// through ItemCheck while no download runs.
         /// </summary>
         private System.Windows.Forms.CheckedListBox checkedListBox;
         private System.Windows.Forms.Button srchButton;

@@ -10,7 +10,6 @@ namespace DrasaZo
 {
     public partial class MainForm : Form
     {
-        private System.Net.WebClient webClient = new System.Net.WebClient();
         private NameTable nameTable = new NameTable();
         private string Title = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
 
@@ -19,8 +18,6 @@ namespace DrasaZo
         private List<string> ttlList = new List<string>();
         private List<string> urlList = new List<string>();
         private List<string> dayList = new List<string>();
-        private List<string> nulList = new List<string>();
-        private List<string> filenames = new List<string>();
 
         string idName;
         string titlText = "", pcstText = "", yearText = "";
@@ -58,7 +55,6 @@ namespace DrasaZo
             dwldFolder = Properties.Settings.Default.DWLDFolder;
             Properties.Settings.Default.Save();
 
-            NameTable nameTable = new NameTable();
             for (int idx = 0; idx < nameTable.Count; idx++)
             {
                 comboBox.Items.Add(nameTable.GetTitle_byNum(idx));
@@ -79,7 +75,7 @@ namespace DrasaZo
             Properties.Settings.Default.Save();
         }
 
-        //====  Fprm Shown  ====
+        //====  Form Shown  ====
 
         private void MainForm_Shown(object sender, EventArgs e)
         {
@@ -124,31 +120,31 @@ namespace DrasaZo
 
         private void comboBox_DrawItem(object sender, DrawItemEventArgs e)
         {
-            float _antiAlias = 0f;
+            float _xOffset = 0f;
             StringFormat _sf = new StringFormat();
 
             if (e.Index == -1) return;
             e.DrawBackground();
             ComboBox cb = (ComboBox)sender;
-            string strung = ((e.Index > -1) ? cb.Items[e.Index].ToString() : cb.Text);
+            string itemText = ((e.Index > -1) ? cb.Items[e.Index].ToString() : cb.Text);
             
-            strung = "  " + strung;
+            itemText = "  " + itemText;
             Font font = new Font(cb.Font.FontFamily, cb.Font.Size, cb.Font.Style);
             
             Brush brush = new SolidBrush(e.ForeColor);
             
-            float _top = (e.Bounds.Height - e.Graphics.MeasureString(strung, font).Height) / 2;
+            float _top = (e.Bounds.Height - e.Graphics.MeasureString(itemText, font).Height) / 2;
             
             // The edit portion is drawn centred by shifting the start point by half the width.
             if (e.State.ToString().Contains("ComboBoxEdit"))
             {
                 _sf.Alignment = StringAlignment.Center;
 
-                _antiAlias = e.Bounds.Width / 2;
+                _xOffset = e.Bounds.Width / 2;
             }
             else _sf.Alignment = StringAlignment.Near;
 
-            e.Graphics.DrawString(strung, font, brush, e.Bounds.X + _antiAlias, e.Bounds.Y + _top, _sf);
+            e.Graphics.DrawString(itemText, font, brush, e.Bounds.X + _xOffset, e.Bounds.Y + _top, _sf);
             e.DrawFocusRectangle();
 
             font.Dispose();
@@ -200,9 +196,7 @@ namespace DrasaZo
             Application.DoEvents();
             Cursor.Current = Cursors.WaitCursor;
 
-            //====  FileSearch functiom  ====
-
-            NameTable nameTable = new NameTable();
+            //====  FileSearch function  ====
 
             string code = nameTable.GetCode_byTitle(comboBox.Text);
 
@@ -216,9 +210,7 @@ namespace DrasaZo
 
             URL_Scan URLScan = new URL_Scan();
 
-            Dictionary<string, string> bnURL_List = new Dictionary<string, string>();
-
-            bnURL_List = URLScan.getUrlList(code);
+            Dictionary<string, string> bnURL_List = URLScan.getUrlList(code);
 
             foreach (KeyValuePair<string, string> pair in bnURL_List)
             {
@@ -230,15 +222,10 @@ namespace DrasaZo
 
             (delegate(string url)
                 {
-                    // A URL longer than the code plus 15 characters takes a 10-character offset, a
-                    // shorter one 1; the four characters read here are never used.
-                    int procced = (url.Length > code.Length + 15) ? 10 : 1;
-                    string saying = url.Substring(code.Length + procced, 4);
-
                     // The key after the last '/' minus the code's length and ".mp3" is the part
                     // NameTable maps to an episode title.
-                    string filname = url.Substring(url.LastIndexOf("/") + code.Length + 1).Replace(".mp3", "");
-                    string title = nameTable.GetTitle_byCode(code, filname);
+                    string volText = url.Substring(url.LastIndexOf("/") + code.Length + 1).Replace(".mp3", "");
+                    string title = nameTable.GetTitle_byCode(code, volText);
 
                     ttlList.Add(title);
                 }
@@ -463,8 +450,6 @@ namespace DrasaZo
             dl_fnmList.Clear();
             dl_dayList.Clear();
 
-            int n = 0;
-
             // Builds three ten-slot lists matching the ten visible rows; unchecked rows keep an
             // empty string so slot index equals row index.
             for (int idx = 0; idx <= 9; idx++)
@@ -480,8 +465,6 @@ namespace DrasaZo
                             dl_urlList.Add(head + urlList[j]);
                             dl_fnmList.Add(tempDir + nameTable.GetFileName_byURL(urlList[j]));
                             dl_dayList.Add(dayList[j]);
-
-                            n++;
 
                             break;
                         }
@@ -614,7 +597,7 @@ namespace DrasaZo
 
             if (Path.GetExtension(dl_fnmList[dl_idx]).ToLower() == ".mp3")
             {
-                if (!textBox_Operation(dl_fnmList[dl_idx]))
+                if (!tagText_Operation(dl_fnmList[dl_idx]))
                 {
                     stop_enable = false;
 
@@ -709,14 +692,12 @@ namespace DrasaZo
             }
 
             // A row ticked during the run has no slot; with none left downLoad() ends the run.
-            Uri webUri = (dl_urlList[dl_idx] != "") ? new Uri(dl_urlList[dl_idx]) : null;
-            
             downLoad();
         }
 
         //====  DownLoaded file Changes  ====
 
-        private bool textBox_Operation(string path)
+        private bool tagText_Operation(string path)
         {
             if (Path.GetExtension(path).ToLower() != ".mp3")
             {
@@ -732,15 +713,13 @@ namespace DrasaZo
             // underscore give the year.
             string idText = _fileName.Remove(_fileName.IndexOf("_"));
 
-            string dipText = _fileName.Substring(idText.Length * 2 + 6);
+            string volText = _fileName.Substring(idText.Length * 2 + 6);
 
             // The album text is reset only when the programme changes, so a title without a
             // full-width space keeps the previous album of the same programme.
             if (idText != idName) pcstText = ""; idName = idText;
 
-            NameTable nameTable = new NameTable();
-
-            titlText = nameTable.GetTitle_byCode(idText, dipText);
+            titlText = nameTable.GetTitle_byCode(idText, volText);
   
             // The album is the part of the title before the first full-width space.
             if (titlText.IndexOf("　") >= 0) pcstText = titlText.Remove(titlText.IndexOf("　"));
@@ -787,8 +766,6 @@ namespace DrasaZo
             clsTag.DateTime = dateStr;
             clsTag.YearCode = yearText;
             clsTag.Podcast = true;
-
-            NameTable nameTable = new NameTable();
 
             clsTag.IdString = nameTable.GetID_byCode(code, yearText, titlText);
             clsTag.UrlString = nameTable.GetURL_byCode(idName);
