@@ -75,7 +75,7 @@ namespace DrasaZo
             Properties.Settings.Default.Save();
         }
 
-        //====  Form Shown  ====
+        //====  Fprm Shown  ====
 
         private void MainForm_Shown(object sender, EventArgs e)
         {
@@ -196,7 +196,7 @@ namespace DrasaZo
             Application.DoEvents();
             Cursor.Current = Cursors.WaitCursor;
 
-            //====  FileSearch function  ====
+            //====  FileSearch functiom  ====
 
             string code = nameTable.GetCode_byTitle(comboBox.Text);
 
